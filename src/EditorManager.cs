@@ -1,0 +1,357 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using DG.Tweening;
+using SimpleJSON;
+// Gestion du clavier, de la souris, du quadrillage, du level editor ...
+
+public partial class EditorManager : MonoBehaviour
+{
+	/// <summary>
+	/// Runs once per frame. Everything from the zoom test down to the last tool key is one else-if
+	/// chain, so at most one of these actions fires per frame, and earlier branches win when
+	/// several keys are held.
+	/// </summary>
+	void KeysTest()
+	{
+		// Read here but not used again in this method.
+		AlignedCamera localcam = camSprite.GetComponentInChildren(typeof(AlignedCamera)) as AlignedCamera;
+		float safeCamPosX = GlobalData.BasePosX;
+		float safeCamPosY = GlobalData.BasePosY;
+		// One pan step is 64 units, the size of a grid cell at full zoom, so each step shifts the
+		// view by exactly one cell at zoomState 0.
+		xFactor = 64.0f;
+
+		// xMod and yMod become 256 once the camera has been pushed more than half a screen from
+		// its base. On an 800 pixel wide screen, BasePosX = -448 gives 448 > 400, so xMod = 256.
+		if (-safeCamPosX > Screen.width / 2) xMod = 256 ; else xMod = 0;
+		if (-safeCamPosY > Screen.height / 2) yMod = 256 ; else yMod = 0;
+
+	    // The full board size in world units. With 40 columns, maxSizeX is 2560.
+	    float maxSizeX = GlobalData.COLUMNS * 64;
+	    float maxSizeY = GlobalData.ROWS * 64;
+
+        //ZOOM
+	    if ((Input.GetAxis ("Mouse ScrollWheel") < 0 || Input.GetButton ("ZoomMinus")) && GlobalData.zoomState == 1) {TCAM.GetComponent<tk2dCamera>().ZoomFactor = 0.5f;GlobalData.zoomState = 2;CenterCamera(boardX,boardY);ChangeRatio(32);}
+        else if ((Input.GetAxis ("Mouse ScrollWheel") < 0 || Input.GetButton ("ZoomMinus")) && GlobalData.zoomState == 0) {TCAM.GetComponent<tk2dCamera>().ZoomFactor = 0.75f;GlobalData.zoomState = 1;CenterCamera(boardX,boardY);ChangeRatio(48);}
+        else if ((Input.GetAxis ("Mouse ScrollWheel") > 0 || Input.GetButton ("ZoomPlus")) && GlobalData.zoomState == 2) {TCAM.GetComponent<tk2dCamera>().ZoomFactor = 0.75f;GlobalData.zoomState = 1;CenterCamera(boardX,boardY);ChangeRatio(48);}
+        else if ((Input.GetAxis ("Mouse ScrollWheel") > 0 || Input.GetButton ("ZoomPlus")) && GlobalData.zoomState == 1) {TCAM.GetComponent<tk2dCamera>().ZoomFactor = 1.0f ;GlobalData.zoomState = 0;CenterCamera(boardX,boardY);ChangeRatio(64);}
+
+	    //CAMERA - CENTRAGE + MOUVEMENTS - FLECHES DIRECTIONNELLES
+		else if (Input.GetButton ("CenterCamera")) { CenterCamera(GlobalData.COLUMNS / 2,GlobalData.ROWS / 2); StartCoroutine(WaitForKeyUp ("CenterCamera"));}
+		else if (Input.GetButton ("SavePoint") && !cantHitKey) {SaveMenu(21);StartCoroutine(WaitForKeyUp ("SavePoint"));}
+		else if (Input.GetButton ("LoadPoint") && !cantHitKey) {SaveMenu(22);StartCoroutine(WaitForKeyUp ("LoadPoint"));}
+		else if (Input.GetButton ("Help") && !cantHitKey) {Help();StartCoroutine(WaitForKeyUp ("Help"));}
+
+	    else if ((Input.GetButton ("Fire3") || Input.GetButton ("PanCamera")) & !cantHitKey )
+	    {
+		    // BasePosX goes more negative as the view moves right. The pan is allowed while the
+		    // negated offset stays 128 below the scaled screen width. With a width of 1024 and
+		    // xscale 1, it stops once -BasePosX reaches 896.
+		    if (Input.GetAxis ("Horizontal") > 0 && -safeCamPosX < (Screen.width * xscale) - 128)
+		    {
+			    // The assignment updates both the shared position and the local copy, so the
+			    // following vertical test in the same frame sees the new value.
+			    GlobalData.BasePosX = safeCamPosX -= xFactor;
+			    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+			    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+		    }
+		    // The opposite side is bounded by the board size, leaving a 192 unit margin. With
+		    // maxSizeX 2560, panning stops once BasePosX reaches 2368.
+		    if (Input.GetAxis ("Horizontal") < 0 && safeCamPosX < (maxSizeX - 192))
+		    {
+			    GlobalData.BasePosX = safeCamPosX += xFactor;
+			    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+			    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+		    }
+
+		    // The vertical pan uses xscale for the screen height as well, and it uses the same 64
+		    // unit step as the horizontal pan.
+		    if (Input.GetAxis ("Vertical") > 0 && -safeCamPosY < (Screen.height * xscale) - 128)
+		    {
+			    GlobalData.BasePosY = safeCamPosY -= xFactor;
+			    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+			    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+		    }
+		    if (Input.GetAxis ("Vertical") < 0 && safeCamPosY < (maxSizeY - 192))
+		    {
+			    GlobalData.BasePosY = safeCamPosY += xFactor;
+			    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+			    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+		    }
+	    }
+
+	    else if (Input.GetButton ("PanRight") & !cantHitKey)
+	    {
+		    GlobalData.BasePosX = safeCamPosX -= xFactor;
+		    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+		    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+	    }
+	    else if (Input.GetButton ("PanLeft") & !cantHitKey)
+	    {
+		    GlobalData.BasePosX = safeCamPosX += xFactor;
+		    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+		    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+	    }
+	    else if (Input.GetButton ("PanUp") & !cantHitKey)
+	    {
+		    GlobalData.BasePosY = safeCamPosY -= xFactor;
+		    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+		    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+	    }
+	    else if (Input.GetButton ("PanDown") & !cantHitKey)
+	    {
+		    GlobalData.BasePosY = safeCamPosY += xFactor;
+		    newCamPosition = new Vector3(GlobalData.BasePosX, GlobalData.BasePosY, -10);
+		    StartCoroutine (MoveToPosition(newCamPosition, smoothMove));
+	    }
+
+	    //MOBS ET OBJETS - HAUT / BAS / GAUCHE / DROITE
+		else if (Input.GetButton ("Right") && activeButton == 3 && !cantHitKey) {MobUp();StartCoroutine(WaitForKeyUp ("Right"));}
+	    else if (Input.GetButton ("Left") && activeButton == 3 && !cantHitKey) {MobDown();StartCoroutine(WaitForKeyUp ("Left"));}
+	    else if (Input.GetButton ("Up") && activeButton == 3 && !cantHitKey) {LevelUp();StartCoroutine(WaitForKeyUp ("Up"));}
+	    else if (Input.GetButton ("Down") && activeButton == 3 && !cantHitKey) {LevelDown();StartCoroutine(WaitForKeyUp ("Down"));}
+	    else if (Input.GetButton ("Right") && activeButton == 4 && !cantHitKey) {ObjUp();StartCoroutine(WaitForKeyUp ("Right"));}
+	    else if (Input.GetButton ("Left") && activeButton == 4 && !cantHitKey) {ObjDown();StartCoroutine(WaitForKeyUp ("Left"));}
+
+	    //OUTILS
+	    else if (Input.GetButton ("Book1") && activeButton!=1 && !cantHitKey)
+	    {
+			// choice becomes the 1-based slot in menuPencil that holds pencil 1, or 0 if no slot
+			// holds it. When several slots match, the last one wins. The same pattern selects the
+			// eraser slot below.
+			SelectPencil();
+			int choice = 0;
+			for(int i=0;i<4;i++) {if (menuPencil[i]==1) choice=i+1;}
+			InitSetPencil(choice);
+		    // activeButton values are 1 for the single pencil, 5 for the 2x2 pencil, 2 for the
+		    // single eraser, 6 for the 2x2 eraser, 3 for monsters and 4 for items. Each branch
+		    // skips itself when its tool is already active.
+		    activeButton=1;
+		    cursor.GetComponent<tk2dSprite>().spriteId = numiLocator[0];
+		    FondPencil1.SetActive(true);
+		    // Switching to a pencil always resets the brush to tileToDraw 1, the floor tile.
+		    DrawTile1(1);tileToDraw=1;
+		    InitFondDraw();
+		    fondNoir.SetActive(false);
+		    StartCoroutine(WaitForKeyUp ("Book1"));
+	    }
+	    else if (Input.GetButton ("Book2") && activeButton!=5 && !cantHitKey)
+	    {
+			SelectPencil();
+			int choice = 0;
+			for(int i=0;i<4;i++) {if (menuPencil[i]==2) choice=i+1;}
+			InitSetPencil(choice);
+		    activeButton=5;
+		    cursor.GetComponent<tk2dSprite>().spriteId = numiLocator[1];
+		    FondPencil4.SetActive(true);
+		    DrawTile4(1);tileToDraw=1;
+		    InitFondDraw();
+		    fondNoir.SetActive(false);
+		    StartCoroutine(WaitForKeyUp ("Book2"));
+	    }
+
+		else if (Input.GetButton ("BreakCharm") && activeButton!=2 && !cantHitKey)
+	    {
+			SelectEraser();
+			int choice = 0;
+			for(int i=0;i<2;i++) {if (menuEraser[i]==1) choice=i+1;}
+			InitSetEraser(choice);
+		    activeButton=2;
+		    cursor.GetComponent<tk2dSprite>().spriteId = numiLocator[0];
+		    FondEraser1.SetActive(true);
+		    fondNoir.SetActive(false);
+		    StartCoroutine(WaitForKeyUp ("BreakCharm"));
+	    }
+	    else if (Input.GetButton ("InstaPotion") && activeButton!=6 && !cantHitKey)
+	    {
+			SelectEraser();
+			int choice = 0;
+			for(int i=0;i<2;i++) {if (menuEraser[i]==2) choice=i+1;}
+			InitSetEraser(choice);
+		    activeButton=6;
+		    cursor.GetComponent<tk2dSprite>().spriteId = numiLocator[1];
+		    FondEraser4.SetActive(true);
+		    fondNoir.SetActive(false);
+		    StartCoroutine(WaitForKeyUp ("InstaPotion"));
+	    }
+
+	    else if (Input.GetButton ("Book3") && activeButton!=3 && !cantHitKey)
+	    {
+			SelectPencil();
+			int choice = 0;
+			for(int i=0;i<4;i++) {if (menuPencil[i]==3) choice=i+1;}
+			InitSetPencil(choice);
+		    activeButton=3;
+		    cursor.GetComponent<tk2dSprite>().spriteId = numiLocator[0];
+		    FondMob.SetActive(true);
+		    InitFondDraw();
+		    fondNoir.SetActive(false);
+		    StartCoroutine(WaitForKeyUp ("Book3"));
+	    }
+	    else if (Input.GetButton ("EatChicken") && activeButton!=4 && !cantHitKey)
+	    {
+			SelectPencil();
+			int choice = 0;
+			for(int i=0;i<4;i++) {if (menuPencil[i]==4) choice=i+1;}
+			InitSetPencil(choice);
+		    activeButton=4;
+		    cursor.GetComponent<tk2dSprite>().spriteId = numiLocator[0];
+		    FondItem.SetActive(true);
+		    InitFondDraw();
+		    fondNoir.SetActive(false);
+		    StartCoroutine(WaitForKeyUp ("EatChicken"));
+	    }
+	    else if (Input.GetButton ("BreakCharm") && activeButton!=5 && !cantHitKey)
+	    {
+		    Randomize();
+		    StartCoroutine(WaitForKeyUp ("BreakCharm"));
+	    }
+
+	    //RETOUR A L'ECRAN DE DEPART
+	    if (Input.GetButton ("Cancel")) {ChangeRatio(64);SceneManager.LoadScene("Intro");}
+	}
+
+	/// <summary>
+	/// Handles a single-cell click. The mouse must be inside the dontGo bounds for the click to
+	/// count. "0-0-0-1" marks an object cell as empty, because erasing writes it back.
+	/// </summary>
+	void DrawTiles() //Verifie si le tile est dessiné, si il n'y a pas de tile déjà , etc...
+    {
+		detectLocation();
+
+		if (Input.GetButton("Fire1") & Input.mousePosition.x < dontGoX & Input.mousePosition.y < dontGoY & Input.mousePosition.y > dontGoY2) {
+
+            // Painting needs a cell with no floor and no object, and it is blocked while a
+            // question is shown or an item is being moved.
+            if (!LevelData.dataTilesLayer [boardX,boardY] & LevelData.dataObjectsLayer [boardX,boardY] == "0-0-0-1" & !GlobalData.questionAsk && !GlobalData.moveState)
+			{
+				// tileToDraw 1 sets the floor flag, 2 and 3 write a wall object plus special value
+				// 1 or 2, and 4 sets special value 3 without touching the object layer. The quad
+				// is erased and redrawn around the cell so that neighbouring edges update. Wall
+				// kinds 1 and 2 are refused on a cell whose special value is 3.
+				if (tileToDraw == 1) {LevelData.dataTilesLayer [boardX, boardY] = true; AudioController.Play("Draw"); EraseQuadTiles (boardX, boardY); DrawQuadTiles (boardX, boardY); StartCoroutine ("WaitForButtonUp");}
+				else if (tileToDraw == 2 & LevelData.dataSpecialTilesLayer [boardX, boardY] != 3) {LevelData.dataObjectsLayer [boardX, boardY] = "WALL-1-0-0"; LevelData.dataSpecialTilesLayer [boardX, boardY] = 1; AudioController.Play("Draw"); EraseQuadWalls (boardX, boardY, 1); DrawQuadWalls (boardX, boardY, 1); StartCoroutine ("WaitForButtonUp");}
+				else if (tileToDraw == 3 & LevelData.dataSpecialTilesLayer [boardX, boardY] != 3) {LevelData.dataObjectsLayer [boardX, boardY] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer [boardX, boardY] = 2; AudioController.Play("Draw"); EraseQuadWalls (boardX, boardY, 2); DrawQuadWalls (boardX, boardY, 2); StartCoroutine ("WaitForButtonUp");}
+				else if (tileToDraw == 4) {LevelData.dataSpecialTilesLayer [boardX, boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls (boardX, boardY, 3); DrawQuadWalls (boardX, boardY, 3); StartCoroutine ("WaitForButtonUp");}
+			}
+			else if (LevelData.dataSpecialTilesLayer [boardX, boardY] == 0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw == 4)
+			{
+				LevelData.dataSpecialTilesLayer [boardX, boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls (boardX, boardY, 3); DrawQuadWalls (boardX, boardY, 3); StartCoroutine ("WaitForButtonUp");
+			}
+            else if (!LevelData.dataTilesLayer [boardX, boardY] & (LevelData.dataSpecialTilesLayer [boardX, boardY] == 0 || LevelData.dataSpecialTilesLayer [boardX, boardY] == 3) & LevelData.dataObjectsLayer [boardX, boardY] != "0-0-0-1" & !GlobalData.moveState & !cantClick & !GlobalData.questionAsk & deplaceMode)
+			{
+				DetectItem (boardX, boardY);GlobalData.moveState = true;StartMoveItem(); StartCoroutine ("WaitForButtonUp");
+			}
+			else if (!LevelData.dataTilesLayer [boardX, boardY] & (LevelData.dataSpecialTilesLayer [boardX, boardY] == 0 || LevelData.dataSpecialTilesLayer [boardX, boardY] == 3) & LevelData.dataObjectsLayer [boardX, boardY] != "0-0-0-1" & !GlobalData.moveState & !cantClick & !GlobalData.questionAsk & !deplaceMode)
+			{
+				// With move mode off, clicking an item toggles its random state. Items with a type
+				// above 10 are refused with a sound.
+				DetectItem (boardX, boardY);
+				if (detectedCat=="ITEM" && detectedType>10) AudioController.Play("NotGood"); else ToggleRandom();
+			}
+			else if (!LevelData.dataTilesLayer [boardX, boardY] & (LevelData.dataSpecialTilesLayer [boardX, boardY] == 0 || LevelData.dataSpecialTilesLayer [boardX, boardY] == 3 || LevelData.dataSpecialTilesLayer [boardX, boardY] == 3)& LevelData.dataObjectsLayer [boardX, boardY] == "0-0-0-1" && GlobalData.moveState && !cantClick && !GlobalData.questionAsk)
+			{
+				DeplaceItem();GlobalData.moveState=false;cursor.GetComponent<tk2dSprite>().color = activeColor;StartCoroutine ("WaitForButtonUp");
+			}
+			else if (!LevelData.dataTilesLayer [boardX, boardY] & (LevelData.dataSpecialTilesLayer [boardX, boardY] == 0 || LevelData.dataSpecialTilesLayer [boardX, boardY] == 3) & boardX==detectedBoardX & boardY==detectedBoardY && GlobalData.moveState && !cantClick && !GlobalData.questionAsk)
+			{
+				RestoreIconState();Destroy (toMove);GlobalData.moveState = false;StartCoroutine ("WaitForButtonUp");
+			}
+		}
+	}
+
+	/// <summary>
+	/// Same rules as DrawTiles, applied to the cell and its right, lower and diagonal neighbours.
+	/// The neighbours use the +2 column and row limits.
+	/// </summary>
+	void DrawTiles4() //DrawTiles mais en 2X2
+	{
+        detectLocation();
+
+        if (Input.GetButton("Fire1") & Input.mousePosition.x < dontGoX & Input.mousePosition.y < dontGoY & Input.mousePosition.y > dontGoY2)
+	    {
+		    //BROUILLON POUR DESSIN EN 2X2
+		    if (!LevelData.dataTilesLayer [boardX,boardY] && LevelData.dataObjectsLayer [boardX,boardY] == "0-0-0-1" && !GlobalData.questionAsk && !GlobalData.moveState)
+		    {
+			    if (tileToDraw==1) {LevelData.dataTilesLayer [boardX,boardY] = true; AudioController.Play("Draw"); EraseQuadTiles(boardX,boardY); DrawQuadTiles(boardX,boardY); StartCoroutine ("WaitForButtonUp");}
+			    else if (tileToDraw==2 & LevelData.dataSpecialTilesLayer[boardX,boardY]!=3) {LevelData.dataObjectsLayer [boardX,boardY] = "WALL-1-0-0"; LevelData.dataSpecialTilesLayer[boardX,boardY] = 1; AudioController.Play("Draw"); EraseQuadWalls(boardX,boardY,1); DrawQuadWalls(boardX,boardY,1); StartCoroutine ("WaitForButtonUp");}
+			    else if (tileToDraw==3 & LevelData.dataSpecialTilesLayer[boardX,boardY]!=3) {LevelData.dataObjectsLayer [boardX,boardY] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer[boardX,boardY] = 2; AudioController.Play("Draw"); EraseQuadWalls(boardX,boardY,2); DrawQuadWalls(boardX,boardY,2); StartCoroutine ("WaitForButtonUp");}
+			    else if (tileToDraw==4) {LevelData.dataSpecialTilesLayer[boardX,boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX,boardY,3); DrawQuadWalls(boardX,boardY,3); StartCoroutine ("WaitForButtonUp");}
+		    }
+		    else if (LevelData.dataSpecialTilesLayer[boardX,boardY]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4)
+		    {
+			    LevelData.dataSpecialTilesLayer[boardX,boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX,boardY,3); DrawQuadWalls(boardX,boardY,3); StartCoroutine ("WaitForButtonUp");
+		    }
+
+            if (!LevelData.dataTilesLayer[boardX+1, boardY] && LevelData.dataObjectsLayer[boardX+1, boardY] == "0-0-0-1" && !GlobalData.questionAsk && !GlobalData.moveState && boardX+2 < GlobalData.COLUMNS)
+            {
+                // Floor placed on a neighbour does not start WaitForButtonUp here. The call after
+                // the block starts it for every case.
+                if (tileToDraw == 1) { LevelData.dataTilesLayer[boardX+1, boardY] = true; AudioController.Play("Draw"); EraseQuadTiles(boardX+1, boardY); DrawQuadTiles(boardX+1, boardY);}
+                else if (tileToDraw == 2 & LevelData.dataSpecialTilesLayer[boardX+1, boardY] != 3) { LevelData.dataObjectsLayer[boardX+1, boardY] = "WALL-1-0-0"; LevelData.dataSpecialTilesLayer[boardX+1, boardY] = 1; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY, 1); DrawQuadWalls(boardX+1, boardY, 1); StartCoroutine ("WaitForButtonUp");}
+                else if (tileToDraw == 3 & LevelData.dataSpecialTilesLayer[boardX+1, boardY] != 3) { LevelData.dataObjectsLayer[boardX+1, boardY] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer[boardX+1, boardY] = 2; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY, 2); DrawQuadWalls(boardX+1, boardY, 2); StartCoroutine ("WaitForButtonUp");}
+                else if (tileToDraw == 4) { LevelData.dataSpecialTilesLayer[boardX+1, boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY, 3); DrawQuadWalls(boardX+1, boardY, 3); StartCoroutine ("WaitForButtonUp");}
+            }
+            else if (LevelData.dataSpecialTilesLayer[boardX+1, boardY]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4)
+            {
+                LevelData.dataSpecialTilesLayer[boardX+1, boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY, 3); DrawQuadWalls(boardX+1, boardY, 3); StartCoroutine ("WaitForButtonUp");
+            }
+
+            if (!LevelData.dataTilesLayer[boardX, boardY+1] && LevelData.dataObjectsLayer[boardX, boardY+1] == "0-0-0-1" && !GlobalData.questionAsk && !GlobalData.moveState && boardY+2 < GlobalData.ROWS)
+            {
+                if (tileToDraw == 1) { LevelData.dataTilesLayer[boardX, boardY+1] = true; AudioController.Play("Draw"); EraseQuadTiles(boardX, boardY+1); DrawQuadTiles(boardX, boardY+1);}
+                else if (tileToDraw == 2 & LevelData.dataSpecialTilesLayer[boardX, boardY+1] != 3) { LevelData.dataObjectsLayer[boardX, boardY+1] = "WALL-1-0-0"; LevelData.dataSpecialTilesLayer[boardX, boardY+1] = 1; AudioController.Play("Draw"); EraseQuadWalls(boardX, boardY+1, 1); DrawQuadWalls(boardX, boardY+1, 1); StartCoroutine ("WaitForButtonUp");}
+                else if (tileToDraw == 3 & LevelData.dataSpecialTilesLayer[boardX, boardY+1] != 3) { LevelData.dataObjectsLayer[boardX, boardY+1] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer[boardX, boardY+1] = 2; AudioController.Play("Draw"); EraseQuadWalls(boardX, boardY+1, 2); DrawQuadWalls(boardX, boardY+1, 2); StartCoroutine ("WaitForButtonUp");}
+                else if (tileToDraw == 4) { LevelData.dataSpecialTilesLayer[boardX, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX, boardY+1, 3); DrawQuadWalls(boardX, boardY+1, 3); StartCoroutine ("WaitForButtonUp");}
+            }
+            else if (LevelData.dataSpecialTilesLayer[boardX, boardY+1]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4)
+            {
+                LevelData.dataSpecialTilesLayer[boardX, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX, boardY+1, 3); DrawQuadWalls(boardX, boardY+1, 3); StartCoroutine ("WaitForButtonUp");
+            }
+
+            if (!LevelData.dataTilesLayer[boardX+1, boardY+1] && LevelData.dataObjectsLayer[boardX+1, boardY+1] == "0-0-0-1" && !GlobalData.questionAsk && !GlobalData.moveState && boardY+2 < GlobalData.ROWS && boardX+2 < GlobalData.COLUMNS)
+            {
+                if (tileToDraw == 1) { LevelData.dataTilesLayer[boardX+1, boardY+1] = true; AudioController.Play("Draw"); EraseQuadTiles(boardX+1, boardY+1); DrawQuadTiles(boardX+1, boardY+1);}
+                else if (tileToDraw == 2 & LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] != 3) { LevelData.dataObjectsLayer[boardX+1, boardY+1] = "WALL-1-0-0"; LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] = 1; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY+1, 1); DrawQuadWalls(boardX+1, boardY+1, 1); StartCoroutine ("WaitForButtonUp");}
+                else if (tileToDraw == 3 & LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] != 3) { LevelData.dataObjectsLayer[boardX+1, boardY+1] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] = 2; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY+1, 2); DrawQuadWalls(boardX+1, boardY+1, 2); StartCoroutine ("WaitForButtonUp");}
+                else if (tileToDraw == 4) { LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY+1, 3); DrawQuadWalls(boardX+1, boardY+1, 3); StartCoroutine ("WaitForButtonUp");}
+            }
+            else if (LevelData.dataSpecialTilesLayer[boardX+1, boardY+1]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4)
+            {
+                LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY+1, 3); DrawQuadWalls(boardX+1, boardY+1, 3); StartCoroutine ("WaitForButtonUp");
+            }
+        }
+        // This runs even without a click, so each frame this tool is active starts the wait.
+        StartCoroutine ("WaitForButtonUp");
+    }
+
+	/// <summary>
+	/// The first matching branch wins. An object on a bare cell is trashed first, then floor is
+	/// erased, then wall or special tiles.
+	/// </summary>
+	void DestroyTiles() //Si il y a un Tile , si il y a un obj, etc...
+	{
+		detectLocation();
+		// The player start object is never trashed, and no object is removed while a question is
+		// shown.
+		if (Input.GetButton ("Fire1") && !LevelData.dataTilesLayer [boardX, boardY] && (LevelData.dataSpecialTilesLayer[boardX, boardY] == 0 || LevelData.dataSpecialTilesLayer[boardX, boardY] == 3) && LevelData.dataObjectsLayer [boardX, boardY] != "0-0-0-1" && LevelData.dataObjectsLayer [boardX, boardY] != "PLAYER-0-1-0" && !GlobalData.questionAsk && Input.mousePosition.x < dontGoX & Input.mousePosition.y < dontGoY & Input.mousePosition.y > dontGoY2) 
+		{
+			AudioController.Play("Trash");
+			DetectItem (boardX, boardY); DestroyItem (boardX, boardY);
+		} 
+		else if (Input.GetButton ("Fire1") && LevelData.dataTilesLayer [boardX, boardY] && Input.mousePosition.x < dontGoX & Input.mousePosition.y < dontGoY & Input.mousePosition.y > dontGoY2) {
+			LevelData.dataTilesLayer [boardX, boardY] = false; AudioController.Play ("Erase"); EraseQuadTiles (boardX, boardY); DrawQuadTiles (boardX, boardY);
+			// Erasing floor also removes any object standing on that cell.
+			if (LevelData.dataObjectsLayer [boardX, boardY] != "0-0-0-1") {DetectItem (boardX, boardY); DestroyItem (boardX, boardY);}
+		}
+        else if (Input.GetButton ("Fire1") && LevelData.dataSpecialTilesLayer[boardX, boardY] != 0 && Input.mousePosition.x < dontGoX & Input.mousePosition.y < dontGoY & Input.mousePosition.y > dontGoY2)
+        {
+            // The old special value is kept before it is reset, because the quad redraw needs the
+            // wall kind that was removed.
+            int extract = LevelData.dataSpecialTilesLayer[boardX, boardY];
+            LevelData.dataSpecialTilesLayer [boardX, boardY] = 0; LevelData.dataObjectsLayer [boardX, boardY] = "0-0-0-1";
+            AudioController.Play ("Erase"); EraseQuadWalls (boardX, boardY, extract); DrawQuadWalls (boardX, boardY, extract);
+        }
+	}
+}
