@@ -16,6 +16,9 @@ public class Host
 	static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>
 	{
 		{ "editor", new[] { typeof(EditorManager) } },
+		{ "rpg", new[] { typeof(GameManagerRPG), typeof(UIManagerRPG) } },
+		{ "rogue", new[] { typeof(GameManagerROGUE), typeof(UIManagerROGUE) } },
+		{ "campaign", new[] { typeof(GameManagerCAMPAIGN), typeof(UIManagerCAMPAIGN) } },
 	};
 
 	public readonly Dictionary<string, GameObject> wired = new Dictionary<string, GameObject>();
@@ -28,7 +31,10 @@ public class Host
 		EngineLoop.Reset();
 		AudioController.played.Clear();
 		tk2dTextMesh.shown.Clear();
-		if (levelFile != null) GlobalData.levelFile = levelFile;
+		// A new game: the game's data back to their first values.
+		typeof(GlobalData).TypeInitializer.Invoke(null, null);
+		typeof(LevelData).TypeInitializer.Invoke(null, null);
+		GlobalData.levelFile = levelFile ?? (scene == "editor" ? "level.json" : "levels/" + scene + ".json");
 		foreach (Type type in scenes[scene]) managers.Add((MonoBehaviour)new GameObject(type.Name).AddComponent(type));
 		foreach (MonoBehaviour manager in managers) Wire(manager);
 		if (wired.ContainsKey("camSprite")) wired["camSprite"].AddComponent<AlignedCamera>();
@@ -75,6 +81,10 @@ public class Host
 				StringBuilder all = new StringBuilder();
 				for (float t = 0; t < float.Parse(words[1]) - FrameTime / 2; t += FrameTime) all.Append(Frame());
 				return all.ToString();
+			case "cast":
+			case "scroll":
+				managers[0].GetType().GetMethod("LaunchSpell2").Invoke(managers[0], new object[] { int.Parse(words[1]), words[0] == "scroll" });
+				return Frame();
 			case "call":
 				foreach (MonoBehaviour m in managers) m.gameObject.SendMessage(words[1], words.Length > 2 ? (object)int.Parse(words[2]) : null);
 				return Frame();
@@ -118,7 +128,7 @@ public class Host
 				string[] code = LevelData.dataObjectsLayer[i, j].Split('-');
 				char c = '.';
 				if (LevelData.dataTilesLayer[i, j]) c = '#';
-				else if (code[0] == "MOB" || code[0] == "ITEM") c = code.Length == 4 && code[3] == "1" ? char.ToLower(code[0][0]) : code[0][0];
+				else if (code[0] == "MOB" || code[0] == "ITEM") c = managers[0] is EditorManager && code[3] == "1" ? char.ToLower(code[0][0]) : code[0][0];
 				else if (code[0] == "PLAYER") c = 'P';
 				else if (LevelData.dataSpecialTilesLayer[i, j] != 0) c = (char)('0' + LevelData.dataSpecialTilesLayer[i, j]);
 				else if (code[0] == "WALL") c = code[1][0];

@@ -739,4 +739,322 @@ public partial class GameManagerROGUE : MonoBehaviour
 				break;
 		}
 	}
+
+	public static List<MonsterR> listMonsters = new List<MonsterR>();
+	public static List<BoardObject> listHidden = new List<BoardObject>();
+	public static List<BoardObject> listItems = new List<BoardObject>();
+	public static bool cantClick, cantRun;
+	public static bool attackResolved = true;	// no attack is under way
+	public static int activeMobRarity;
+
+	public GameObject powerActivated, SpellButton, SpellSelected, CursorParticle;
+	public GameObject[] cursed = new GameObject[4];
+	public bool inFight;
+	public int numMob;
+	public GameObject[,] objectsLayer;
+	[HideInInspector] public GameObject mobLifeBar, activeMob, player, dice;
+	public int mobRarity;
+	[HideInInspector] public tk2dSpriteAnimator anim;
+	public World world;
+	List<GameObject> pathMarkers = new List<GameObject>();
+
+	// The level file loaded and the board built: mobs asleep with their status icon and life bar,
+	// items (the traps hidden), blocked cells in world, the player on its start.
+	void Start()
+	{
+		listMonsters.Clear(); listHidden.Clear(); listItems.Clear();
+		cantClick = false; cantRun = false; attackResolved = true;
+		LevelData.LoadLevel(GlobalData.levelFile);
+		this.world = new World(GlobalData.COLUMNS, GlobalData.ROWS, 1);
+		this.objectsLayer = new GameObject[GlobalData.COLUMNS, GlobalData.ROWS];
+		for (int i = 0; i < GlobalData.COLUMNS; i++)
+		{
+			for (int j = 0; j < GlobalData.ROWS; j++)
+			{
+				string[] code = LevelData.dataObjectsLayer[i,j].Split('-');
+				if (LevelData.dataTilesLayer[i,j] || code[0] == "WALL") {this.world.MarkPosition(new Point3D(i,j,0),true);}
+				if (code[0] == "PLAYER") {GlobalData.PlayerPosX = i; GlobalData.PlayerPosY = j; LevelData.dataObjectsLayer[i,j] = "0-0-0-1-0-0-0-0";}
+				else if (code[0] == "MOB")
+				{
+					int type = int.Parse(code[1]);
+					int level = int.Parse(code[2]);
+					int zone = int.Parse(code[4]);
+					int rank = int.Parse(code[5]);
+					this.objectsLayer[i,j] = Object.Instantiate(Resources.Load("Prefabs/CreaturesZone"+zone+"/Zone"+zone+"Type"+(type+1)+"Mob3"+(GlobalData.VOID ? "Alt" : "")), new Vector3(i*64,j*64,GlobalData.calcZ(i,j)), transform.rotation) as GameObject;
+					this.objectsLayer[i,j].name = "mob_"+i+"_"+j;
+					TestRarity(this.objectsLayer[i,j],level+(GlobalData.DUNGEON_MINIZONE-1)*20);
+					GameObject status = Object.Instantiate(LevelData.playerPrefabs[14], this.objectsLayer[i,j].transform.position, transform.rotation) as GameObject;
+					this.mobLifeBar = Object.Instantiate(LevelData.mobsPrefabs[0], new Vector3(i*64-31,j*64-29,-4.0f), transform.rotation) as GameObject;
+					this.mobLifeBar.name = "mobLifeBar";
+					this.mobLifeBar.transform.parent = this.objectsLayer[i,j].transform;
+					this.mobLifeBar.SetActive(false);
+					listMonsters.Add(new MonsterR(this.objectsLayer[i,j],i,j,type,rank,rank,level+(GlobalData.DUNGEON_MINIZONE-1)*20,level,zone,1,status,0,false,this.mobRarity,false,-1,this.mobLifeBar));
+					status.GetComponent<tk2dSpriteAnimator>().Play("Sleeping");
+					status.transform.parent = this.objectsLayer[i,j].transform;
+					status.transform.localPosition = new Vector3(12.0f,21.0f,-2.0f);
+					this.world.MarkPosition(new Point3D(i,j,0),true);
+					UpdateRedNumbers(this.objectsLayer[i,j], level, type, false);
+				}
+				else if (code[0] == "ITEM")
+				{
+					int type = int.Parse(code[1]);
+					this.objectsLayer[i,j] = Object.Instantiate(Resources.Load("Prefabs/Items/Item"+type), new Vector3(i*64,j*64,GlobalData.calcZ(i,j)), transform.rotation) as GameObject;
+					this.objectsLayer[i,j].name = "item_"+i+"_"+j;
+					if (type == 8 || type == 9 || type == 10 || type == 33) {this.objectsLayer[i,j].SetActive(false); listHidden.Add(new BoardObject(this.objectsLayer[i,j],i,j));}
+					else {listItems.Add(new BoardObject(this.objectsLayer[i,j],i,j));}
+				}
+			}
+		}
+		this.player = Object.Instantiate(LevelData.playerPrefabs[GlobalData.PLAYER_CLASSNUM], transform.position, transform.rotation) as GameObject;
+		this.player.name = "player";
+		moveDirectPosition(GlobalData.PlayerPosX, GlobalData.PlayerPosY);
+		CenterCamera(GlobalData.PlayerPosX, GlobalData.PlayerPosY);
+		UIManagerROGUE.Instance.UpdatePlayerStats();
+	}
+
+	// The cell under the mouse; a click on a mob starts the fight with it.
+	void Update()
+	{
+		GlobalData.boardX = Mathf.Clamp(Mathf.FloorToInt((Input.mousePosition.x + GlobalData.BasePosX) / 64), 0, GlobalData.COLUMNS-1);
+		GlobalData.boardY = Mathf.Clamp(Mathf.FloorToInt((Input.mousePosition.y + GlobalData.BasePosY) / 64), 0, GlobalData.ROWS-1);
+		UIManagerROGUE.Instance.refreshInfo();
+		if (Input.GetButton("Fire1") && !cantClick && !this.inFight && attackResolved && LevelData.dataObjectsLayer[GlobalData.boardX,GlobalData.boardY].StartsWith("MOB-"))
+		{
+			for (int i = 0; i < listMonsters.Count; i++)
+			{
+				if (listMonsters[i].locX == GlobalData.boardX && listMonsters[i].locY == GlobalData.boardY) this.numMob = i;
+			}
+			this.inFight = true;
+			cantRun = true;
+			UIManagerROGUE.Instance.inFight = true;
+			this.activeMob = listMonsters[numMob].mob;
+			activeMobRarity = listMonsters[numMob].rarity;
+			GlobalData.MOB_LOCX = GlobalData.boardX;
+			GlobalData.MOB_LOCY = GlobalData.boardY;
+			UIManagerROGUE.Instance.RefreshInfoFight(GlobalData.boardX, GlobalData.boardY);
+			listMonsters[numMob].mobStatus.SetActive(false);
+			listMonsters[numMob].mobBar.SetActive(true);
+			listMonsters[numMob].mobBar.GetComponent<tk2dSprite>().scale = new Vector3(100.0f,(GlobalData.MOB_LIFE*1.0f / GlobalData.MOB_LIFEMAX*1.0f) * 100,100.0f);
+			this.dice = Object.Instantiate(Resources.Load("Prefabs/Dice"), transform.position, transform.rotation) as GameObject;
+			this.dice.name = "dice";
+			AudioController.Play("Fight");
+		}
+	}
+
+	// The fight left: the mob keeps its life and goes back to its status.
+	void LeaveFight()
+	{
+		listMonsters[numMob].mobLife = GlobalData.MOB_LIFE;
+		listMonsters[numMob].mobStatus.SetActive(true);
+		listMonsters[numMob].mobBar.SetActive(false);
+		this.activeMob.GetComponent<tk2dSprite>().color = Color.white;
+		this.inFight = false;
+		cantRun = false;
+		UIManagerROGUE.Instance.inFight = false;
+		RemoveDice();
+	}
+
+	void KillTheMob()
+	{
+		AudioController.Play("MobDeath");
+		Destroy(this.activeMob);
+		LevelData.dataObjectsLayer[GlobalData.MOB_LOCX,GlobalData.MOB_LOCY] = "0-0-0-1-0-0-0-0";
+		this.objectsLayer[GlobalData.MOB_LOCX,GlobalData.MOB_LOCY] = null;
+		this.world.MarkPosition(new Point3D(GlobalData.MOB_LOCX,GlobalData.MOB_LOCY,0),false);
+		listMonsters.RemoveAt(this.numMob);
+		this.inFight = false;
+		cantRun = false;
+		UIManagerROGUE.Instance.inFight = false;
+		RemoveDice();
+	}
+
+	void ModifLifeMob(int lost)
+	{
+		listMonsters[numMob].mobLife = GlobalData.MOB_LIFE;
+	}
+
+	void ResetPower()
+	{
+		GlobalData.PowerSpell = false; GlobalData.PowerSpellAttack = false; GlobalData.WallSpell = false;
+		GlobalData.POWER_Shot = false; GlobalData.POWER_FireMissile = false; GlobalData.POWER_BackStab = false;
+		GlobalData.POWER_WizardEye = false; GlobalData.POWER_Teleport = false;
+		this.powerActivated.SetActive(false);
+		this.CursorParticle.SetActive(false);
+	}
+
+	void placeBackMini()
+	{
+		this.SpellSelected.transform.position = this.SpellButton.transform.position;
+	}
+
+	void ShowParticle(int effect)
+	{
+		this.CursorParticle.SetActive(true);
+		this.CursorParticle.GetComponent<tk2dSprite>().spriteId = effect;
+	}
+
+	// 1 in 20 mobs rare, more with the level, and 1 in 100 epic.
+	void TestRarity(GameObject mob, int level)
+	{
+		int roll = Random.Range(0,100);
+		if (roll < 1) this.mobRarity = 2; else if (roll < 5 + level / 4) this.mobRarity = 1; else this.mobRarity = 0;
+		ColorRarity(mob, this.mobRarity);
+	}
+
+	void ColorRarity(GameObject mob, int rarity)
+	{
+		mob.GetComponent<tk2dSprite>().color = rarity == 2 ? new Color(1.0f,0.8f,0.3f,1.0f) : rarity == 1 ? new Color(0.5f,0.7f,1.0f,1.0f) : Color.white;
+	}
+
+	void UpdateRedNumbers(GameObject mob, int level, int type, bool isBoss)
+	{
+		GameObject digits = Object.Instantiate(Resources.Load("Prefabs/RedNumbers"), mob.transform.position, transform.rotation) as GameObject;
+		digits.name = "RedNumbers";
+		digits.transform.parent = mob.transform;
+		digits.GetComponent<tk2dTextMesh>().text = (isBoss ? "BOSS " : "")+level;
+		digits.GetComponent<tk2dTextMesh>().Commit();
+	}
+
+	void RemoveDice()
+	{
+		Destroy(this.dice);
+	}
+
+	// The mob pushed one cell away from the player where that cell is free.
+	void ResolveShieldRush(int x, int y)
+	{
+		int nx = x + Math.Sign(x - GlobalData.PlayerPosX);
+		int ny = y + Math.Sign(y - GlobalData.PlayerPosY);
+		if (this.inFight) LeaveFight();
+		if (nx >= 0 && ny >= 0 && nx < GlobalData.COLUMNS && ny < GlobalData.ROWS && LevelData.dataObjectsLayer[nx,ny] == "0-0-0-1-0-0-0-0" && !LevelData.dataTilesLayer[nx,ny])
+		{
+			for (int i = 0; i < listMonsters.Count; i++)
+			{
+				if (listMonsters[i].locX == x && listMonsters[i].locY == y)
+				{
+					listMonsters[i].locX = nx; listMonsters[i].locY = ny;
+					listMonsters[i].mob.transform.position = new Vector3(nx*64,ny*64,GlobalData.calcZ(nx,ny));
+				}
+			}
+			LevelData.dataObjectsLayer[nx,ny] = LevelData.dataObjectsLayer[x,y];
+			LevelData.dataObjectsLayer[x,y] = "0-0-0-1-0-0-0-0";
+			this.objectsLayer[nx,ny] = this.objectsLayer[x,y];
+			this.objectsLayer[x,y] = null;
+			this.world.MarkPosition(new Point3D(x,y,0),false);
+			this.world.MarkPosition(new Point3D(nx,ny,0),true);
+		}
+		ResetPower();
+	}
+
+	// The player jumps over the mob to the free cell behind it.
+	void ResolveTumble(int x, int y)
+	{
+		int nx = x + Math.Sign(x - GlobalData.PlayerPosX);
+		int ny = y + Math.Sign(y - GlobalData.PlayerPosY);
+		if (nx >= 0 && ny >= 0 && nx < GlobalData.COLUMNS && ny < GlobalData.ROWS && LevelData.dataObjectsLayer[nx,ny] == "0-0-0-1-0-0-0-0" && !LevelData.dataTilesLayer[nx,ny])
+		{
+			if (this.inFight) LeaveFight();
+			moveDirectPosition(nx,ny);
+		}
+		ResetPower();
+	}
+
+	// Every mob asleep.
+	void ResolvePeace()
+	{
+		if (this.inFight) LeaveFight();
+		for (int i = 0; i < listMonsters.Count; i++)
+		{
+			listMonsters[i].mobState = 1;
+			listMonsters[i].mobStatus.GetComponent<tk2dSpriteAnimator>().Play("Sleeping");
+		}
+		ResetPower();
+	}
+
+	// The fighting mob asleep, the hunting ones lose the player.
+	void ResolveVanish()
+	{
+		if (this.inFight)
+		{
+			LeaveFight();
+			listMonsters[numMob].mobState = 1;
+			listMonsters[numMob].mobStatus.GetComponent<tk2dSpriteAnimator>().Play("Sleeping");
+		}
+		for (int i = 0; i < listMonsters.Count; i++)
+		{
+			if (listMonsters[i].mobState == 3)
+			{
+				listMonsters[i].mobState = 2;
+				listMonsters[i].mobStatus.GetComponent<tk2dSpriteAnimator>().Play("Idle");
+			}
+		}
+		ResetPower();
+	}
+
+	void BringBackMobs()
+	{
+		for (int j=0;j<listMonsters.Count;j++)
+		{
+			listMonsters[j].mob.transform.position = new Vector3(listMonsters[j].locX*64,listMonsters[j].locY*64,GlobalData.calcZ(listMonsters[j].locX,listMonsters[j].locY));
+		}
+		this.powerActivated.SetActive(false);
+	}
+
+	void BringBackHidden()
+	{
+		for (int j=0;j<listHidden.Count;j++)
+		{
+			if (listHidden[j].obj!=null)
+			{
+				listHidden[j].obj.transform.position = new Vector3(listHidden[j].locX*64,listHidden[j].locY*64,GlobalData.calcZ(listHidden[j].locX,listHidden[j].locY));
+				listHidden[j].obj.SetActive(false);
+			}
+		}
+		this.powerActivated.SetActive(false);
+	}
+
+	void BringBackItems()
+	{
+		for (int j=0;j<listItems.Count;j++)
+		{
+			if (listItems[j].obj!=null)
+			{
+				listItems[j].obj.transform.position = new Vector3(listItems[j].locX*64,listItems[j].locY*64,GlobalData.calcZ(listItems[j].locX,listItems[j].locY));
+			}
+		}
+		this.powerActivated.SetActive(false);
+	}
+
+	// The player placed on the cell, the cells around revealed.
+	void moveDirectPosition(int x, int y)
+	{
+		GlobalData.PlayerPosX = x;
+		GlobalData.PlayerPosY = y;
+		this.player.transform.position = new Vector3(x*64,y*64,GlobalData.calcZ(x,y));
+		for (int i = Math.Max(x-1,0); i <= Math.Min(x+1,GlobalData.COLUMNS-1); i++)
+		{
+			for (int j = Math.Max(y-1,0); j <= Math.Min(y+1,GlobalData.ROWS-1); j++) LevelData.dataDarksLayer[i,j] = false;
+		}
+	}
+
+	void CenterCamera(int x, int y)
+	{
+		GlobalData.BasePosX = x*64 + 32 - Screen.width/2;
+		GlobalData.BasePosY = y*64 + 32 - Screen.height/2;
+	}
+
+	// The path from the player to the cell under the cursor, shown as markers.
+	void TracePath()
+	{
+		foreach (GameObject marker in this.pathMarkers) Object.Destroy(marker);
+		this.pathMarkers.Clear();
+		List<Point3D> path = PathFinder.FindPath(this.world, new Point3D(GlobalData.PlayerPosX,GlobalData.PlayerPosY,0), new Point3D(GlobalData.boardX,GlobalData.boardY,0));
+		if (path == null) return;
+		foreach (Point3D p in path)
+		{
+			GameObject marker = Object.Instantiate(Resources.Load("Prefabs/PathMarker"), new Vector3(p.X*64,p.Y*64,-3.0f), transform.rotation) as GameObject;
+			marker.name = "path_"+p.X+"_"+p.Y;
+			this.pathMarkers.Add(marker);
+		}
+	}
 }

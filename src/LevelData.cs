@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using SimpleJSON;
 
@@ -10,6 +11,36 @@ public static class LevelData
 	public static string[,] dataObjectsLayer;		// les codes séparés par '-'
 	public static int[,] dataSpecialTilesLayer;		// 0 rien, 1 et 2 les murs, 3 spécial
 	public static bool[,] dataDarksLayer;			// pas encore explorée
+
+	// Les tables, une entrée par zone (DUNGEON_MINIZONE - 1)
+	public static int[] DamageTiles = {4, 7, 11, 15};
+	public static int[,] DamageFire = {{3, 2}, {5, 3}, {8, 4}, {11, 6}};
+	public static int[] DamageTraps = {6, 10, 15, 21};
+	public static int[] DamageTrapsPoison = {3, 5, 8, 12};
+	public static int[] DamagePoison = {1, 2, 3, 2, 3, 4, 3, 4, 6, 4, 6, 8};	// trois par zone, selon le rang
+	public static int[] DamageFrozeBlast = {10, 16, 23, 31};
+	public static int[,] ManaCostBooks = {{5, 8, 10}, {7, 11, 14}, {9, 14, 18}, {12, 18, 23}};
+	public static int[] ChickenGive = {12, 20, 30, 42};
+	public static int[] ManaGive = {10, 16, 24, 33};
+	// Par type de monstre
+	public static int[] mobHPBonus = {1, 3, 2, 5, 4, 2, 6, 8};
+	public static int[] mobATTBonus = {2, 1, 3, 2, 4, 3, 5, 6};
+	public static int[] mobDEFBonus = {1, 2, 1, 3, 2, 2, 4, 5};
+	// La portée par classe
+	public static int[] playerRange = {1, 1, 3, 2};
+	// Le rang 1 à 3 d'un niveau : 1-6, 7-13, 14-20 dans chaque zone de 20 niveaux
+	public static int[] rapportLevel = Enumerable.Range(0, 82).Select(l => (l - 1 + 20) % 20 < 6 ? 1 : (l - 1 + 20) % 20 < 13 ? 2 : 3).ToArray();
+
+	// [0] le joueur ... [14] l'icône d'état d'un monstre ; [0] la barre de vie, puis trois par type de monstre
+	public static GameObject[] playerPrefabs = Placeholders("Prefabs/Player", 15);
+	public static GameObject[] mobsPrefabs = Placeholders("Prefabs/Mob", 19);
+
+	public static GameObject[] Placeholders(string path, int count)
+	{
+		GameObject[] prefabs = new GameObject[count];
+		for (int i = 0; i < count; i++) prefabs[i] = Resources.Load(path + i) as GameObject;
+		return prefabs;
+	}
 
 	// Un niveau vide : chaque case porte le code vide du mode.
 	public static void NewLevel(string empty)

@@ -82,7 +82,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 					theName.text = "Tome of Magic " + GlobalData.DUNGEON_MINIZONE;
 					theName.Commit();
 
-					tk2dTextMesh theStat = GameObject.Find("TxtStatEffect2").GetComponent<tk2dTextMesh>();
+					tk2dTextMesh theStat = GameObject.Find("TxtStatEffect").GetComponent<tk2dTextMesh>();
 					theStat.text = "CURE ALL "+GlobalData.DUNGEON_MINIZONE;
 					theStat.Commit();
 
@@ -99,7 +99,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 					theName.text = "Tome of Magic " + GlobalData.DUNGEON_MINIZONE;
 					theName.Commit();
 
-					tk2dTextMesh theStat = GameObject.Find("TxtStatEffect2").GetComponent<tk2dTextMesh>();
+					tk2dTextMesh theStat = GameObject.Find("TxtStatEffect").GetComponent<tk2dTextMesh>();
 					theStat.text = "FROST BLAST "+GlobalData.DUNGEON_MINIZONE;
 					theStat.Commit();
 
@@ -335,7 +335,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 						theName.text = "Tome of Magic " + GlobalData.DUNGEON_MINIZONE;
 						theName.Commit();
 						
-						tk2dTextMesh theStat = GameObject.Find("TxtStatEffect2").GetComponent<tk2dTextMesh>();
+						tk2dTextMesh theStat = GameObject.Find("TxtStatEffect").GetComponent<tk2dTextMesh>();
 						theStat.text = "DISPEL MAGIC "+GlobalData.DUNGEON_MINIZONE;
 						theStat.Commit();
 
@@ -484,5 +484,63 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 			GlobalData.MOB_ATTACK = Mathf.CeilToInt(GlobalData.MOB_ATTACK + GlobalData.MOB_ATTACK*(GlobalData.MOB_REALRANK-1)*mobi/100f);
 			ShowDetectedMob();
 		}
+	}
+
+	public static UIManagerCAMPAIGN Instance;
+
+	public GameObject itemSelected, myDad;
+	public tk2dTextMesh TxtPlayerStats, TxtLife, TxtMobDamages;
+	public tk2dSprite LifeBar;
+	[HideInInspector] public GameObject detectedStuff;
+	public string detectedBefore;
+	public bool inFight;
+	public int xBoardPos, yBoardPos;
+	public string[] indexValues;
+	public int[] values = new int[6];
+	public char[] chArray = {'-'};
+	public int numMob;
+	public float diviseur = 1f;
+	public float mobi = 10f;
+	public bool mobIsBoss;
+
+	void Awake() {
+		Instance = this;
+	}
+
+	// The three digit sprites named a, b and c show the value's hundreds, tens and units.
+	void modifBasicRed(string a, string b, string c, int value) {
+		GameObject.Find(a).GetComponent<tk2dSprite>().spriteId = value / 100 % 10;
+		GameObject.Find(b).GetComponent<tk2dSprite>().spriteId = value / 10 % 10;
+		GameObject.Find(c).GetComponent<tk2dSprite>().spriteId = value % 10;
+	}
+
+	// The mob panel rebuilt with its figures, once for each mob type and level.
+	public void ShowDetectedMob() {
+		DestroyImmediate(detectedStuff);
+		detectedStuff = Instantiate(Resources.Load("Prefabs/GameUI/ItemSelectedMob"), itemSelected.transform.position, transform.rotation) as GameObject;
+		detectedStuff.transform.parent = myDad.transform;
+		detectedBefore = "mob"+GlobalData.MOB_TYPE+"-"+GlobalData.MOB_LEVEL;
+		tk2dTextMesh mobText = detectedStuff.GetComponent<tk2dTextMesh>();
+		mobText.text = "LIFE "+GlobalData.MOB_LIFE+"/"+GlobalData.MOB_LIFEMAX+" ATTACK "+GlobalData.MOB_ATTACK+" DEFENSE "+GlobalData.MOB_DEFENSE+" LEVEL "+GlobalData.MOB_LEVEL+(mobIsBoss ? " BOSS" : "");
+		mobText.Commit();
+	}
+
+	public void ShowMobDamages(int lost) {
+		TxtMobDamages.text = "-"+lost;
+		TxtMobDamages.Commit();
+	}
+
+	public void UpdatePlayerStats() {
+		TxtPlayerStats.text = "LIFE "+GlobalData.PLAYER_LIFE+"/"+GlobalData.PLAYER_LIFEMAX+" MANA "+GlobalData.PLAYER_MANA+"/"+GlobalData.PLAYER_MANAMAX+" GOLD "+GlobalData.PLAYER_GOLD+" XP "+GlobalData.PLAYER_XP+" PIETY "+GlobalData.PLAYER_PIETY;
+		TxtPlayerStats.Commit();
+	}
+
+	public void UpdateLife() {
+		TxtLife.text = GlobalData.PLAYER_LIFE+"/"+GlobalData.PLAYER_LIFEMAX;
+		TxtLife.Commit();
+	}
+
+	public void UpdateLifeBar() {
+		LifeBar.scale = new Vector3(100.0f, Mathf.Max(GlobalData.PLAYER_LIFE, 0) / GlobalData.PLAYER_LIFEMAX * 100, 100.0f);
 	}
 }

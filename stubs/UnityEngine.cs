@@ -271,6 +271,7 @@ namespace UnityEngine
 	{
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static int Clamp(int v, int min, int max) { return Math.Max(min, Math.Min(max, v)); }
 		public static float Clamp01(float v) { return Math.Max(0f, Math.Min(1f, v)); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
