@@ -32,8 +32,9 @@ public class Host
 		AudioController.played.Clear();
 		tk2dTextMesh.shown.Clear();
 		// A new game: the game's data back to their first values.
-		typeof(GlobalData).TypeInitializer.Invoke(null, null);
-		typeof(LevelData).TypeInitializer.Invoke(null, null);
+		if (firstValues == null)
+			firstValues = typeof(GlobalData).GetFields().Concat(typeof(LevelData).GetFields()).Where(f => !f.IsLiteral).ToDictionary(f => f, f => Copy(f.GetValue(null)));
+		foreach (var f in firstValues) f.Key.SetValue(null, Copy(f.Value));
 		GlobalData.levelFile = levelFile ?? (scene == "editor" ? "level.json" : "levels/" + scene + ".json");
 		foreach (Type type in scenes[scene]) managers.Add((MonoBehaviour)new GameObject(type.Name).AddComponent(type));
 		foreach (MonoBehaviour manager in managers) Wire(manager);
@@ -43,6 +44,8 @@ public class Host
 	}
 
 	public readonly string Start;
+	static Dictionary<FieldInfo, object> firstValues;
+	static object Copy(object value) { return value is Array a ? a.Clone() : value; }
 
 	// Each scene object field left empty gets a blank object named after it, with the component
 	// its type names; an array gets one for each of its slots.

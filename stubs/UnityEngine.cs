@@ -225,6 +225,8 @@ namespace UnityEngine
 			Time.time = 0;
 			Input.held.Clear();
 			Input.wheel = 0;
+			Input.mousePosition = Vector3.zero;
+			Resources.asked.Clear();
 			SceneManagement.SceneManager.asked.Clear();
 		}
 	}
@@ -317,9 +319,11 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// Missing art: a blank placeholder named after the path.
+		// The paths asked for, for the host to read; missing art: a blank placeholder named after the path.
+		public static readonly List<string> asked = new List<string>();
 		public static Object Load(string path)
 		{
+			asked.Add(path);
 			if (path.StartsWith("Materials/")) return new Material { name = path };
 			return new GameObject(path, false);
 		}
