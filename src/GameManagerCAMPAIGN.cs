@@ -603,8 +603,8 @@ public partial class GameManagerCAMPAIGN : MonoBehaviour
 					case 24:
 						cursed[2].SetActive( true );
 						GlobalData.Cursed[2] = true;
-						// Integer halving rounds down. For example, a max of 45 becomes 22, and
-						// life is halved separately, so the ratio may shift by one point.
+						// Life is a float, so a max of 45 becomes 22.5, and life is halved
+						// separately, keeping their ratio.
 						GlobalData.PLAYER_LIFEMAX /= 2;
 						GlobalData.PLAYER_LIFE /= 2;
 						AudioController.Play( "RireDemon" );
@@ -614,7 +614,7 @@ public partial class GameManagerCAMPAIGN : MonoBehaviour
 					case 25:
 						cursed[3].SetActive( true );
 						GlobalData.Cursed[3] = true;
-						// Same rounding-down halving as the life curse.
+						// Mana is halved the same way as the life curse.
 						GlobalData.PLAYER_MANAMAX /= 2;
 						GlobalData.PLAYER_MANA /= 2;
 						AudioController.Play( "RireDemon" );

@@ -457,8 +457,8 @@ public partial class GameManagerRPG : MonoBehaviour {
 				case 24:	// CURSE 3
 					cursed[2].SetActive(true);
 					GlobalData.Cursed[2] = true;
-					// Integer halving rounds down, so an odd max of 51 becomes 25; current life is
-					// halved on its own, which keeps it within the new max.
+					// Life is a float, so an odd max of 51 becomes 25.5; current life is halved on its
+					// own, which keeps it within the new max.
 					GlobalData.PLAYER_LIFEMAX = GlobalData.PLAYER_LIFEMAX/2;
 					GlobalData.PLAYER_LIFE = GlobalData.PLAYER_LIFE/2;
 					AudioController.Play("RireDemon");
