@@ -4,13 +4,13 @@ using UnityEngine;
 public class Monster
 {
 	public GameObject mob, mobStatus, mobBar;
-	public int locX, locY, mobType, mobRank, realRank, mobLevel, mobBaseLevel, mobZone, mobState, rarity, mobLife;
+	public int locX, locY, mobRank, realRank, mobLevel, mobBaseLevel, mobState, rarity, mobLife;
 	public bool isBoss;
 
 	public Monster(GameObject mob, int locX, int locY, int mobType, int mobRank, int mobLevel, int mobZone, int mobState, GameObject mobStatus, int effectRounds, bool isBoss, int rarity, bool marked, int mobLife, GameObject mobBar)
 	{
-		this.mob = mob; this.locX = locX; this.locY = locY; this.mobType = mobType;
-		this.mobRank = mobRank; realRank = mobRank; this.mobLevel = mobLevel; mobBaseLevel = mobLevel; this.mobZone = mobZone;
+		this.mob = mob; this.locX = locX; this.locY = locY;
+		this.mobRank = mobRank; realRank = mobRank; this.mobLevel = mobLevel; mobBaseLevel = mobLevel;
 		this.mobState = mobState; this.mobStatus = mobStatus; this.isBoss = isBoss; this.rarity = rarity; this.mobLife = mobLife; this.mobBar = mobBar;
 	}
 }

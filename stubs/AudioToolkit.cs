@@ -9,7 +9,6 @@ public class AudioSource
 
 public class AudioObject
 {
-	public string name;
 	public AudioSource audio = new AudioSource();
 	/// <summary>The pitch factor for a shift in semitones.</summary>
 	public static float TransformPitch(float semitones) { return Mathf.Pow(2f, semitones / 12f); }
@@ -22,6 +21,6 @@ public static class AudioController
 	public static AudioObject Play(string audioID)
 	{
 		played.Add(audioID);
-		return new AudioObject { name = audioID };
+		return new AudioObject();
 	}
 }
