@@ -203,10 +203,10 @@ public partial class EditorManager : MonoBehaviour
 		    fondNoir.SetActive(false);
 		    StartCoroutine(WaitForKeyUp ("EatChicken"));
 	    }
-	    else if (Input.GetButton ("BreakCharm") && activeButton!=5 && !cantHitKey)
+	    else if (Input.GetButton ("Randomize") && activeButton!=5 && !cantHitKey)
 	    {
 		    Randomize();
-		    StartCoroutine(WaitForKeyUp ("BreakCharm"));
+		    StartCoroutine(WaitForKeyUp ("Randomize"));
 	    }
 
 	    //RETOUR A L'ECRAN DE DEPART
@@ -294,7 +294,7 @@ public partial class EditorManager : MonoBehaviour
                 else if (tileToDraw == 3 & LevelData.dataSpecialTilesLayer[boardX+1, boardY] != 3) { LevelData.dataObjectsLayer[boardX+1, boardY] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer[boardX+1, boardY] = 2; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY, 2); DrawQuadWalls(boardX+1, boardY, 2); StartCoroutine ("WaitForButtonUp");}
                 else if (tileToDraw == 4) { LevelData.dataSpecialTilesLayer[boardX+1, boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY, 3); DrawQuadWalls(boardX+1, boardY, 3); StartCoroutine ("WaitForButtonUp");}
             }
-            else if (LevelData.dataSpecialTilesLayer[boardX+1, boardY]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4)
+            else if (LevelData.dataSpecialTilesLayer[boardX+1, boardY]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4 && boardX+2 < GlobalData.COLUMNS)
             {
                 LevelData.dataSpecialTilesLayer[boardX+1, boardY] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY, 3); DrawQuadWalls(boardX+1, boardY, 3); StartCoroutine ("WaitForButtonUp");
             }
@@ -306,7 +306,7 @@ public partial class EditorManager : MonoBehaviour
                 else if (tileToDraw == 3 & LevelData.dataSpecialTilesLayer[boardX, boardY+1] != 3) { LevelData.dataObjectsLayer[boardX, boardY+1] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer[boardX, boardY+1] = 2; AudioController.Play("Draw"); EraseQuadWalls(boardX, boardY+1, 2); DrawQuadWalls(boardX, boardY+1, 2); StartCoroutine ("WaitForButtonUp");}
                 else if (tileToDraw == 4) { LevelData.dataSpecialTilesLayer[boardX, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX, boardY+1, 3); DrawQuadWalls(boardX, boardY+1, 3); StartCoroutine ("WaitForButtonUp");}
             }
-            else if (LevelData.dataSpecialTilesLayer[boardX, boardY+1]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4)
+            else if (LevelData.dataSpecialTilesLayer[boardX, boardY+1]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4 && boardY+2 < GlobalData.ROWS)
             {
                 LevelData.dataSpecialTilesLayer[boardX, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX, boardY+1, 3); DrawQuadWalls(boardX, boardY+1, 3); StartCoroutine ("WaitForButtonUp");
             }
@@ -318,7 +318,7 @@ public partial class EditorManager : MonoBehaviour
                 else if (tileToDraw == 3 & LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] != 3) { LevelData.dataObjectsLayer[boardX+1, boardY+1] = "WALL-2-0-0"; LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] = 2; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY+1, 2); DrawQuadWalls(boardX+1, boardY+1, 2); StartCoroutine ("WaitForButtonUp");}
                 else if (tileToDraw == 4) { LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY+1, 3); DrawQuadWalls(boardX+1, boardY+1, 3); StartCoroutine ("WaitForButtonUp");}
             }
-            else if (LevelData.dataSpecialTilesLayer[boardX+1, boardY+1]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4)
+            else if (LevelData.dataSpecialTilesLayer[boardX+1, boardY+1]==0 & !GlobalData.questionAsk && !GlobalData.moveState && tileToDraw==4 && boardY+2 < GlobalData.ROWS && boardX+2 < GlobalData.COLUMNS)
             {
                 LevelData.dataSpecialTilesLayer[boardX+1, boardY+1] = 3; AudioController.Play("Draw"); EraseQuadWalls(boardX+1, boardY+1, 3); DrawQuadWalls(boardX+1, boardY+1, 3); StartCoroutine ("WaitForButtonUp");
             }

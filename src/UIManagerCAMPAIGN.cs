@@ -22,7 +22,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 			
 			// A tile square shows the wall preview unless its object begins with MOB-7. In that
 			// case the object branches are tried instead.
-			if(LevelData.dataTilesLayer[xBoardPos,yBoardPos] && detectedBefore != "tile" && !LevelData.dataObjectsLayer[xBoardPos,yBoardPos].StartsWith("MOB-7")){
+			if(LevelData.dataTilesLayer[xBoardPos,yBoardPos] && !LevelData.dataObjectsLayer[xBoardPos,yBoardPos].StartsWith("MOB-7")){ if(detectedBefore != "tile"){
 				// The old preview is destroyed before the new one is made, so only one is ever
 				// parented under myDad.
 				DestroyImmediate(detectedStuff);
@@ -39,7 +39,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				tk2dTextMesh theNameWall = GameObject.Find("TxtWallName").GetComponent<tk2dTextMesh>();
 				theNameWall.text = "Wall of Force "+GlobalData.DUNGEON_MINIZONE;
 				theNameWall.Commit();
-			}
+			}}
 			else if(indexValues[0] == "WALL" && indexValues[1] == "1" && detectedBefore != "wall1"){
 				DestroyImmediate(detectedStuff);
 				detectedStuff = Instantiate(GameData.gamePrefabs[76],itemSelected.transform.position,transform.rotation) as GameObject;
@@ -68,7 +68,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				detectedStuff.transform.parent = myDad.transform;
 				detectedBefore = "wall3";
 			}
-			else if(indexValues[0] == "ITEM" && detectedBefore != "item"+indexValues[1]){
+			else if(indexValues[0] == "ITEM" && detectedBefore != "item"+indexValues[1]+"-"+indexValues[2]){
 				DestroyImmediate(detectedStuff);
 				// A book with subtype 0 shows a different prefab depending on spellTaken. Values
 				// of 3 or more share one prefab, and any other value falls through to the last
@@ -76,7 +76,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				if(values[1] == 0 && GlobalData.spellTaken == 1){
 					detectedStuff = Instantiate(GameData.gamePrefabs[56],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 
 					tk2dTextMesh theName = GameObject.Find("TxtItemName").GetComponent<tk2dTextMesh>();
 					theName.text = "Tome of Magic " + GlobalData.DUNGEON_MINIZONE;
@@ -93,7 +93,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				else if(values[1] == 0 && GlobalData.spellTaken == 2){
 					detectedStuff = Instantiate(GameData.gamePrefabs[57],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 
 					tk2dTextMesh theName = GameObject.Find("TxtItemName").GetComponent<tk2dTextMesh>();
 					theName.text = "Tome of Magic " + GlobalData.DUNGEON_MINIZONE;
@@ -108,56 +108,56 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 					int Dungeon = GlobalData.DUNGEON_MINIZONE - 1;
 					int finalDam = LevelData.DamageFrozeBlast[Dungeon] + GlobalData.spellTaken - 2;
 					string setup = "Cost: "+LevelData.ManaCostBooks[Dungeon,2]+ " Hit: "+finalDam;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					theDamage.GetComponent<tk2dTextMesh>().text = setup;
 					theDamage.GetComponent<tk2dTextMesh>().Commit();
 				}
 				else if(values[1] == 0 && GlobalData.spellTaken >= 3){
-					detectedStuff = Instantiate(GameData.gamePrefabs[81],itemSelected.transform.position,transform.rotation) as GameObject;
+					detectedStuff = Instantiate(GameData.gamePrefabs[58],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 17){
 					
 					detectedStuff = Instantiate(GameData.gamePrefabs[40],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 19){
 					
 					detectedStuff = Instantiate(GameData.gamePrefabs[41],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 21){
 					
 					detectedStuff = Instantiate(GameData.gamePrefabs[42],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 18){
 					
 					detectedStuff = Instantiate(GameData.gamePrefabs[62],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 20){
 					
 					detectedStuff = Instantiate(GameData.gamePrefabs[63],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 22){
 					
 					detectedStuff = Instantiate(GameData.gamePrefabs[64],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 23){
 					
 					detectedStuff = Instantiate(GameData.gamePrefabs[43],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 8){
 					
@@ -167,7 +167,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 					if(GlobalData.PLAYER_CLASSNUM == 2 || GlobalData.seeTRAPS){
 						detectedStuff = Instantiate(GameData.gamePrefabs[31],itemSelected.transform.position,transform.rotation) as GameObject;
 						detectedStuff.transform.parent = myDad.transform;
-						detectedBefore = "item"+indexValues[1];
+						detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					}
 				}
 				else if(values[1] == 9){
@@ -182,7 +182,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 						tk2dTextMesh theStat = GameObject.Find("TxtStatEffect2").GetComponent<tk2dTextMesh>();
 						theStat.text = "Damages "+LevelData.DamageTraps[GlobalData.DUNGEON_MINIZONE-1];
 						theStat.Commit();
-						detectedBefore = "item"+indexValues[1];
+						detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					}
 				}
 				else if(values[1] == 10){
@@ -200,7 +200,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 							theStat.text = "Damages "+LevelData.DamageTrapsPoison[GlobalData.DUNGEON_MINIZONE-1]+"+"+LevelData.DamagePoison[LevelData.rapportLevel[GlobalData.PLAYER_LEVEL]+(3*(GlobalData.DUNGEON_MINIZONE-1))-1]+"/R";
 							theStat.Commit();
 						}
-						detectedBefore = "item"+indexValues[1];
+						detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					}
 				}
 				else if(values[1] == 24){
@@ -208,7 +208,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 					// that values[2] indexes.
 					detectedStuff = Instantiate(Resources.Load("Prefabs/GameUI/Unknown/ItemSelected"+InventoryCAMPAIGN.equip[values[2]].type+InventoryCAMPAIGN.equip[values[2]].rarity+InventoryCAMPAIGN.equip[values[2]].id),itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 25){
 					// values[2] counts from 1 here. An unknown potion shows the generic prefab 0
@@ -219,7 +219,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 						detectedStuff = Instantiate(Resources.Load("Prefabs/GameUI/ItemSelectedLootPotion"+values[2]),itemSelected.transform.position,transform.rotation) as GameObject;
 					}
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 26){
 					// An unknown scroll likewise uses the generic prefab 0.
@@ -229,17 +229,17 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 						detectedStuff = Instantiate(Resources.Load("Prefabs/GameUI/ItemSelectedLootScroll"+values[2]),itemSelected.transform.position,transform.rotation) as GameObject;
 					}
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 27){
 					detectedStuff = Instantiate(Resources.Load("Prefabs/GameUI/ItemSelectedTeleport4"),itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else if(values[1] == 28){
 					detectedStuff = Instantiate(GameData.gamePrefabs[81],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					// Entries are split on '#'. For npc1 and npc2 the portrait key is field 5, and
 					// for npc3 to npc5 it is field 7.
 					string[] newdata = GlobalData.npc1Content[values[2]-1].Split("#"[0]);
@@ -254,7 +254,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				else if(values[1] == 29){
 					detectedStuff = Instantiate(GameData.gamePrefabs[82],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					string[] newdata = GlobalData.npc2Content[values[2]-1].Split("#"[0]);
 					
 					GameObject QuadPortrait = GameObject.Find("QuadNPC");
@@ -266,7 +266,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				else if(values[1] == 30){
 					detectedStuff = Instantiate(GameData.gamePrefabs[83],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					string[] newdata = GlobalData.npc3Content[values[2]-1].Split("#"[0]);
 					
 					GameObject QuadPortrait = GameObject.Find("QuadNPC");
@@ -278,7 +278,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				else if(values[1] == 31){
 					detectedStuff = Instantiate(GameData.gamePrefabs[84],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					string[] newdata = GlobalData.npc4Content[values[2]-1].Split("#"[0]);
 					
 					GameObject QuadPortrait = GameObject.Find("QuadNPC");
@@ -290,7 +290,7 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 				else if(values[1] == 32){
 					detectedStuff = Instantiate(GameData.gamePrefabs[85],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					string[] newdata = GlobalData.npc5Content[values[2]-1].Split("#"[0]);
 					
 					GameObject QuadPortrait = GameObject.Find("QuadNPC");
@@ -306,14 +306,14 @@ public partial class UIManagerCAMPAIGN : MonoBehaviour {
 					}
 					// Without seeTRAPS nothing is shown, but the square is still recorded so it is
 					// not retried.
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}
 				else{
 					// Any other subtype maps to prefab 23 + subtype. For example, subtype 1 uses
 					// prefab 24.
 					detectedStuff = Instantiate(GameData.gamePrefabs[23+values[1]],itemSelected.transform.position,transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 
 					if(values[1] == 1){
 						tk2dTextMesh theName = GameObject.Find("TxtItemName").GetComponent<tk2dTextMesh>();

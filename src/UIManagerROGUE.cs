@@ -26,7 +26,7 @@ public	void  refreshInfo()  {
     if (!inFight & !LevelData.dataDarksLayer [GlobalData.boardX, GlobalData.boardY]) {
 			// A force tile takes priority over whatever object sits on it, except objects whose
 			// string starts with "MOB-7".
-			if (LevelData.dataTilesLayer[xBoardPos, yBoardPos] && detectedBefore != "tile" && !LevelData.dataObjectsLayer[xBoardPos, yBoardPos].StartsWith("MOB-7")) {
+			if (LevelData.dataTilesLayer[xBoardPos, yBoardPos] && !LevelData.dataObjectsLayer[xBoardPos, yBoardPos].StartsWith("MOB-7")) { if (detectedBefore != "tile") {
 			
 				DestroyImmediate(detectedStuff);
 	      detectedStuff = Instantiate (GameData.gamePrefabs [22], itemSelected.transform.position, transform.rotation)as GameObject;
@@ -39,7 +39,7 @@ public	void  refreshInfo()  {
 				tk2dTextMesh whoCares = GameObject.Find("TxtWallName").GetComponent<tk2dTextMesh>();
 				whoCares.text = "Wall of Force "+GlobalData.DUNGEON_MINIZONE;
 				whoCares.Commit();
-			}else if (indexValues[0] == "WALL" && indexValues[1] == "1" && detectedBefore != "wall1") {
+			}}else if (indexValues[0] == "WALL" && indexValues[1] == "1" && detectedBefore != "wall1") {
 				DestroyImmediate(detectedStuff);
 	      detectedStuff = Instantiate (GameData.gamePrefabs [76], itemSelected.transform.position, transform.rotation)as GameObject;
         detectedStuff.transform.parent = myDad.transform;
@@ -63,7 +63,7 @@ public	void  refreshInfo()  {
 	      detectedStuff = Instantiate (GameData.gamePrefabs [78], itemSelected.transform.position, transform.rotation)as GameObject;
         detectedStuff.transform.parent = myDad.transform;
 				detectedBefore = "wall3";
-      }else if (indexValues[0] == "ITEM" && detectedBefore != "item"+indexValues[1]) {
+      }else if (indexValues[0] == "ITEM" && detectedBefore != "item"+indexValues[1]+"-"+indexValues[2]) {
 				// The old panel is destroyed before the branch is chosen. The hidden trap cases
 				// (8, 9, 10) leave no panel and do not update detectedBefore, so they are checked
 				// again on the next call.
@@ -74,7 +74,7 @@ public	void  refreshInfo()  {
 				if (values [1] == 0 & GlobalData.spellTaken == 1) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[56], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					tk2dTextMesh whoCares = GameObject.Find("TxtItemName").GetComponent<tk2dTextMesh>();
 					whoCares.text = "Tome of Magic "+GlobalData.DUNGEON_MINIZONE;
 					whoCares.Commit();
@@ -87,7 +87,7 @@ public	void  refreshInfo()  {
 				}else if (values [1] == 0 & GlobalData.spellTaken == 2) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[57], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					tk2dTextMesh whoCares = GameObject.Find("TxtItemName").GetComponent<tk2dTextMesh>();
 					whoCares.text = "Tome of Magic "+GlobalData.DUNGEON_MINIZONE;
 					whoCares.Commit();
@@ -100,48 +100,48 @@ public	void  refreshInfo()  {
 					// shown equals DamageFrozeBlast for the zone.
 					int damageDood = LevelData.DamageFrozeBlast[dudes]+(GlobalData.spellTaken-2);
 					string wowString = "Cost: "+LevelData.ManaCostBooks[dudes,2]+" Hit: "+damageDood;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					coolDood.GetComponent<tk2dTextMesh>().text = wowString;
 					coolDood.GetComponent<tk2dTextMesh>().Commit();
 				}else if (values [1] == 0 & GlobalData.spellTaken >= 3) {
-					detectedStuff = Instantiate (GameData.gamePrefabs[81], itemSelected.transform.position, transform.rotation)as GameObject;
+					detectedStuff = Instantiate (GameData.gamePrefabs[58], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 17) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[40], itemSelected.transform.position, transform.rotation)as GameObject;
           detectedStuff.transform.parent = myDad.transform;
-				  detectedBefore = "item"+indexValues[1];
+				  detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 19) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[41], itemSelected.transform.position, transform.rotation)as GameObject;
           detectedStuff.transform.parent = myDad.transform;
-				  detectedBefore = "item"+indexValues[1];
+				  detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 21) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[42], itemSelected.transform.position, transform.rotation)as GameObject;
           detectedStuff.transform.parent = myDad.transform;
-				  detectedBefore = "item"+indexValues[1];
+				  detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 18) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[62], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 20) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[63], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 22) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[64], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 23) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[43], itemSelected.transform.position, transform.rotation)as GameObject;
           detectedStuff.transform.parent = myDad.transform;
-				  detectedBefore = "item"+indexValues[1];
+				  detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 8) {
 					// Each trap kind is visible to one class number, or to any class once seeTRAPS
 					// is set.
 					if (GlobalData.PLAYER_CLASSNUM == 2 || GlobalData.seeTRAPS) {
 						detectedStuff = Instantiate (GameData.gamePrefabs[31], itemSelected.transform.position, transform.rotation)as GameObject;
 						detectedStuff.transform.parent = myDad.transform;
-						detectedBefore = "item"+indexValues[1];
+						detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					}
 				}else if (values [1] == 9) {
 					if (GlobalData.PLAYER_CLASSNUM == 3 || GlobalData.seeTRAPS) {
@@ -153,7 +153,7 @@ public	void  refreshInfo()  {
 						tk2dTextMesh whoDood = GameObject.Find("TxtStatEffect2").GetComponent<tk2dTextMesh>();
 						whoDood.text = "Damages "+LevelData.DamageTraps[GlobalData.DUNGEON_MINIZONE-1];
 						whoDood.Commit();
-						detectedBefore = "item"+indexValues[1];
+						detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					}
 				}else if (values [1] == 10) {
 					if (GlobalData.PLAYER_CLASSNUM == 1 || GlobalData.seeTRAPS) {
@@ -172,7 +172,7 @@ public	void  refreshInfo()  {
 							whoDood.text = "Damages "+LevelData.DamageTrapsPoison[GlobalData.DUNGEON_MINIZONE-1]+"+"+LevelData.DamagePoison[LevelData.rapportLevel[GlobalData.PLAYER_LEVEL]+3*(GlobalData.DUNGEON_MINIZONE-1)-1]+"/R";
 							whoDood.Commit();
 						}
-						detectedBefore = "item"+indexValues[1];
+						detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					}
 				}else if (values [1] == 24) {
 					// Field 2 indexes InventoryROGUE.equip. The prefab name is built from that
@@ -180,7 +180,7 @@ public	void  refreshInfo()  {
 					// or Instantiate receives null.
 					detectedStuff = Instantiate (Resources.Load("Prefabs/GameUI/Unknown/ItemSelected"+InventoryROGUE.equip[values[2]].type+InventoryROGUE.equip[values[2]].rarity+InventoryROGUE.equip[values[2]].id) as GameObject, itemSelected.transform.position, transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 25) {
 					// Potion and scroll ids in field 2 start at 1 and the known-flags arrays start
 					// at 0. An unidentified one shows the generic prefab numbered 0, so its
@@ -191,7 +191,7 @@ public	void  refreshInfo()  {
 						detectedStuff = Instantiate (Resources.Load("Prefabs/GameUI/ItemSelectedLootPotion"+values[2]) as GameObject, itemSelected.transform.position, transform.rotation) as GameObject;
 					}
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 26) {
 					if (!GlobalData.KnownScrollsRogue[values[2]-1]) {
 						detectedStuff = Instantiate (Resources.Load("Prefabs/GameUI/ItemSelectedLootScroll0") as GameObject, itemSelected.transform.position, transform.rotation) as GameObject;
@@ -199,15 +199,15 @@ public	void  refreshInfo()  {
 						detectedStuff = Instantiate (Resources.Load("Prefabs/GameUI/ItemSelectedLootScroll"+values[2]) as GameObject, itemSelected.transform.position, transform.rotation) as GameObject;
 					}
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 27) {
 					detectedStuff = Instantiate (Resources.Load("Prefabs/GameUI/ItemSelectedTeleport4") as GameObject, itemSelected.transform.position, transform.rotation) as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else if (values [1] == 28) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[81], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					// NPC data is a '#'-separated record selected by field 2, starting at 1. Field
 					// 5 holds the material and name key for NPC kinds 28 and 29.
 					string[] sep = GlobalData.npc1Content[values[2]-1].Split("#"[0]);
@@ -219,7 +219,7 @@ public	void  refreshInfo()  {
 				}else if (values [1] == 29) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[82], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					string[] sep = GlobalData.npc2Content[values[2]-1].Split("#"[0]);
 					GameObject unNPC = GameObject.Find("QuadNPC");
 					GameObject unTexte = GameObject.Find("TxtItemNPC");
@@ -229,7 +229,7 @@ public	void  refreshInfo()  {
 				}else if (values [1] == 30) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[83], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					// NPC kinds 30 to 32 keep the material and name key in field 7 instead of
 					// field 5.
 					string[] sep = GlobalData.npc3Content[values[2]-1].Split("#"[0]);
@@ -241,7 +241,7 @@ public	void  refreshInfo()  {
 				}else if (values [1] == 31) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[84], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					string[] sep = GlobalData.npc4Content[values[2]-1].Split("#"[0]);
 					GameObject unNPC = GameObject.Find("QuadNPC");
 					GameObject unTexte = GameObject.Find("TxtItemNPC");
@@ -251,7 +251,7 @@ public	void  refreshInfo()  {
 				}else if (values [1] == 32) {
 					detectedStuff = Instantiate (GameData.gamePrefabs[85], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					string[] sep = GlobalData.npc5Content[values[2]-1].Split("#"[0]);
 					GameObject unNPC = GameObject.Find("QuadNPC");
 					GameObject unTexte = GameObject.Find("TxtItemNPC");
@@ -265,13 +265,13 @@ public	void  refreshInfo()  {
 						detectedStuff = Instantiate (GameData.gamePrefabs[86], itemSelected.transform.position, transform.rotation)as GameObject;
 						detectedStuff.transform.parent = myDad.transform;
 					}
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 				}else{
 					// Remaining item codes map straight onto the prefab table at 23 plus the code.
 					// For example, code 0 uses prefab 23, code 1 uses 24 and code 2 uses 25.
 					detectedStuff = Instantiate (GameData.gamePrefabs[23+values[1]], itemSelected.transform.position, transform.rotation)as GameObject;
 					detectedStuff.transform.parent = myDad.transform;
-					detectedBefore = "item"+indexValues[1];
+					detectedBefore = "item"+indexValues[1]+"-"+indexValues[2];
 					if (values[1] == 1){
 						tk2dTextMesh whoCares = GameObject.Find("TxtItemName").GetComponent<tk2dTextMesh>();
 						whoCares.text = "Chicken Leg "+GlobalData.DUNGEON_MINIZONE;

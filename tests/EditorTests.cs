@@ -152,8 +152,7 @@ public class EditorTests
 		Click(5, 5);
 		Key("EatChicken");
 		Click(6, 5);
-		Key("BreakCharm");
-		Key("BreakCharm");
+		Key("Randomize");
 		Assert.Equal("MOB-0-1-1", LevelData.dataObjectsLayer[5, 5]);
 		Assert.Equal("ITEM-0-0-1", LevelData.dataObjectsLayer[6, 5]);
 		Assert.Equal("PLAYER-0-1-0", LevelData.dataObjectsLayer[20, 15]);

@@ -12,7 +12,10 @@ public abstract class PanelTests : ModeTests
 	[Fact]
 	public void WallsShowTheirNameAndDamage()
 	{
+		LevelData.dataObjectsLayer[14, 12] = "ITEM-1-0-0-0-0-0-0";
 		Assert.Contains("text: TxtWallName: Wall of Force 1", Mouse(14, 12));
+		Assert.Equal("", host.Run(""));
+		Assert.Equal("Prefabs/GameUI/Panel22(Clone)", Panel);
 		Assert.Equal(LevelData.DamageTiles[0], Digit("wallnumber1") * 100 + Digit("wallnumber2") * 10 + Digit("wallnumber3"));
 		Mouse(14, 20);
 		Assert.Equal("Prefabs/GameUI/Panel76(Clone)", Panel);
@@ -39,6 +42,10 @@ public abstract class PanelTests : ModeTests
 		Mouse(14, 17);
 		o = Mouse(13, 17);
 		Assert.Contains("text: TxtStatEffect: DISPEL MAGIC 1", o);
+		GlobalData.spellTaken = 3;
+		Mouse(14, 17);
+		Mouse(13, 17);
+		Assert.Equal("Prefabs/GameUI/Panel58(Clone)", Panel);
 		o = Mouse(14, 17);
 		Assert.Contains("text: TxtStatEffect: Heal 12 Life points", o);
 		Assert.Contains("text: TxtStatEffect2: Only 3 in fight", o);
@@ -72,6 +79,9 @@ public abstract class PanelTests : ModeTests
 	{
 		Mouse(18, 17);
 		Assert.StartsWith("Prefabs/GameUI/Unknown/ItemSelected", Panel);
+		LevelData.dataObjectsLayer[19, 17] = "ITEM-24-0-0-0-0-0-0";
+		Mouse(19, 17);
+		Assert.Equal("Prefabs/GameUI/Unknown/ItemSelected101(Clone)", Panel);
 		Mouse(13, 18);
 		Assert.Equal("Prefabs/GameUI/ItemSelectedLootPotion0(Clone)", Panel);
 		Mouse(14, 18);
@@ -116,7 +126,7 @@ public abstract class PanelTests : ModeTests
 	{
 		Mouse(14, 17);
 		Assert.Equal("", Mouse(27, 11));
-		Assert.Equal("item1", ui.detectedBefore);
+		Assert.Equal("item1-0", ui.detectedBefore);
 		Fight(Mob1);
 		Assert.Equal("", Mouse(15, 17));
 		Assert.StartsWith("mob", ui.detectedBefore);
